@@ -60,6 +60,8 @@ public class UIMenu : Singleton<UIMenu> {
 	// Use this for initialization
 	void Start() {
 
+		GameVersion.text = Version.strVersionNumber;
+
 		UpdateSounds ();
 
 		Singleton<SoundSystems>.Instance.PlayerMusic ( Enums.MusicIndex.Menu, true, true);
@@ -260,8 +262,8 @@ public class UIMenu : Singleton<UIMenu> {
 			// Clear the speech bubble queue before showing the credits screen
 			SpeechBubbleManager.Instance.Clear ();
 
-			// Disable the menu (image, background objects)
-			gameObject.SetActive(false);
+			// Hide the menu (image, background objects); its Update still handles the back key
+			gameObject.GetComponent<Canvas>().enabled = false;
 
 			// Enable the credits
 			UIScreenCredits.gameObject.SetActive(true);
@@ -280,8 +282,8 @@ public class UIMenu : Singleton<UIMenu> {
 		// Disable the credits
 		UIScreenCredits.gameObject.SetActive(false);
 
-		// Enable the menu (image, background objects)
-		gameObject.SetActive(true);
+		// Show the menu (image, background objects)
+		gameObject.GetComponent<Canvas>().enabled = true;
 	}
 
 	public void GoToNinjaNameScene() {
