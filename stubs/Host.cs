@@ -24,7 +24,7 @@ public static class Host
     static void Run(string line)
     {
         Console.WriteLine("> " + line);
-        string[] words = line.Split(' ', 2);
+        string[] words = line.StartsWith("#") ? new[] { "#" } : line.Split(' ', 2);
         string arg = words.Length > 1 ? words[1] : string.Empty;
         switch (words[0])
         {
@@ -61,6 +61,7 @@ public static class Host
                 Engine.quitRequested = true;
                 break;
             case "":
+            case "#":
                 break;
             default:
                 Console.WriteLine("! unknown command " + line);
