@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Spine.Unity;
 using VikingCrewTools.UI;
 
 public static class Host
@@ -113,10 +114,16 @@ public static class Host
             Console.WriteLine("bubble " + bubble.speaker.name + ": " + OneLine(bubble.text));
         GamePlay board = Singleton<GamePlay>.Instance;
         if (!board) return;
+        Vector3[] blasts = Visible<ReturnPoolsManager>().Select(r => r.transform.position).ToArray();
         for (int y = board.columns - 1; y >= 0; y--)
         {
             string row = string.Empty;
-            for (int x = 0; x < board.rows; x++) row += Cell(board, x, y);
+            for (int x = 0; x < board.rows; x++)
+            {
+                Vector3 cell = board.GetPositionFromIndex(x, y);
+                char c = Cell(board, x, y);
+                row += c == '.' && blasts.Any(p => Math.Abs(p.x - cell.x) < 0.01f && Math.Abs(p.y - cell.y) < 0.01f) ? '*' : c;
+            }
             Console.WriteLine("board " + y + " " + row);
         }
         Console.WriteLine("board   " + string.Concat(Enumerable.Range(0, board.rows)));
@@ -126,7 +133,8 @@ public static class Host
     {
         switch (board.GetTypeIndexItem(x, y))
         {
-            case Enums.ItemIndex.Bombs: return 'B';
+            case Enums.ItemIndex.Bombs:
+                return board.GetTransformAtIndex(x, y).GetComponent<SkeletonAnimation>().AnimationState.Current.Animation == Enums._BombAnimation[1] ? 'X' : 'B';
             case Enums.ItemIndex.Player: return 'N';
             case Enums.ItemIndex.PlayerMoving: return 'n';
             case Enums.ItemIndex.Items: return board.GetTransformAtIndex(x, y).GetComponent<ItemsBehaviours>().itemGame == Enums.ItemGame.Diamonds ? 'G' : 'S';

@@ -79,4 +79,26 @@ public class RoundTests
         }
         Assert.Fail("no bomb to stand beside");
     }
+
+    [Fact]
+    public void AShortBombBlastsThreeCellsOfItsRowAndColumnAndALongOneTheWholeRowAndColumn()
+    {
+        using GameRun game = new GameRun(Player, seed: 3);
+        game.Do("tap PLAY", "wait 2");
+        HashSet<string> kinds = new HashSet<string>();
+        for (int i = 0; i < 300 && kinds.Count < 2; i++)
+        {
+            Dictionary<(int x, int y), char> board = GameRun.Board(game.Do("wait 0.1", "show"));
+            (int x, int y)[] bombs = board.Where(c => c.Value == 'X').Select(c => c.Key).ToArray();
+            HashSet<(int x, int y)> blast = board.Where(c => c.Value == '*').Select(c => c.Key).ToHashSet();
+            if (bombs.Length != 1 || blast.Count == 0) continue;
+            (int x, int y) bomb = bombs[0];
+            IEnumerable<(int x, int y)> lines = board.Keys.Where(c => (c.x == bomb.x) != (c.y == bomb.y) && (board[c] == '.' || board[c] == '*'));
+            if (blast.SetEquals(lines.Where(c => Math.Abs(c.x - bomb.x) + Math.Abs(c.y - bomb.y) == 1))) kinds.Add("short");
+            else if (blast.SetEquals(lines)) kinds.Add("long");
+            else Assert.Fail("a blast off the bomb's lines at " + bomb);
+        }
+        Assert.Equal(2, kinds.Count);
+        game.Quit();
+    }
 }
