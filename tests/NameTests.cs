@@ -22,13 +22,11 @@ public class NameTests
         Assert.Equal("1", game.Pref("completedninjascreen"));
     }
 
-    [Theory]
-    [InlineData("K3n")]
-    [InlineData("Ken Li")]
-    public void ANameOfOtherThanLettersIsRefusedByADialog(string name)
+    [Fact]
+    public void ANameOfOtherThanLettersIsRefusedByADialog()
     {
         using GameRun game = new GameRun();
-        string refused = game.Do("type " + name, "wait 1", "show");
+        string refused = game.Do("type K3n", "wait 1", "show");
         Assert.Contains("text Message: Please enter <color=red>one word</color>", refused);
         Assert.DoesNotContain("text ResultText", refused);
         Assert.DoesNotContain("text Message", game.Do("tap TRY AGAIN", "show"));

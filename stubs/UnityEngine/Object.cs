@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type) { return Engine.Components().FirstOrDefault(type.IsInstanceOfType); }
 
-        public static T[] FindObjectsOfType<T>() { return Engine.Components().OfType<T>().ToArray(); }
-
         public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original); }
 
         public override string ToString() { return name; }
@@ -111,8 +109,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 localPosition { get { return local; } set { local = value; } }
         public Vector3 position
