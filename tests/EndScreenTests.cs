@@ -8,17 +8,7 @@ public class EndScreenTests
     /// <summary>Plays a round without moving until the hero is hit.</summary>
     static string PlayUntilHit(GameRun game)
     {
-        string output = game.Do("tap PLAY", "wait 2");
-        for (int i = 0; i < 240 && !output.Contains("recording stopped"); i++) output += game.Do("wait 0.5");
-        return output + game.Do("wait 0.1", "show");
-    }
-
-    static string Wait(GameRun game, string text)
-    {
-        string output = string.Empty;
-        for (int i = 0; i < 20 && !output.Contains(text); i++) output += game.Do("wait 0.5", "show");
-        Assert.Contains(text, output);
-        return output;
+        return game.Do("tap PLAY", "wait 2") + game.WaitFor("recording stopped") + game.Do("wait 0.1", "show");
     }
 
     [Fact]
@@ -29,8 +19,8 @@ public class EndScreenTests
         Assert.Contains("text TimeCount: 3", end);
         Assert.Contains("button ReviveWithGem", end);
         Assert.DoesNotContain("button Home", end);
-        Assert.Contains("text TimeCount: 1", Wait(game, "text TimeCount: 1"));
-        string buttons = Wait(game, "button Home");
+        game.WaitFor("text TimeCount: 1", "show");
+        string buttons = game.WaitFor("button Home", "show");
         Assert.Contains("button Retry", buttons);
         Assert.DoesNotContain("button ReviveWithGem", buttons.Substring(buttons.LastIndexOf("scene")));
         Assert.Contains("text ScoreEndGame: 7", buttons);

@@ -47,6 +47,15 @@ public sealed class GameRun : IDisposable
         return output.ToString();
     }
 
+    /// <summary>Runs the commands every half second of game time until their output holds the text; returns all they printed.</summary>
+    public string WaitFor(string text, params string[] each)
+    {
+        string output = string.Empty;
+        for (int i = 0; i < 240 && !output.Contains(text); i++) output += Do(new[] { "wait 0.5" }.Concat(each).ToArray());
+        Assert.Contains(text, output);
+        return output;
+    }
+
     /// <summary>Ends the input, which quits the game, and returns what it printed then.</summary>
     public string Quit()
     {

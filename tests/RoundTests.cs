@@ -4,15 +4,6 @@ public class RoundTests
 {
     const string Player = LaunchTests.Returning;
 
-    /// <summary>Waits in half seconds until the output holds the text; returns all it printed.</summary>
-    static string WaitFor(GameRun game, string text, params string[] each)
-    {
-        string output = string.Empty;
-        for (int i = 0; i < 240 && !output.Contains(text); i++) output += game.Do(new[] { "wait 0.5" }.Concat(each).ToArray());
-        Assert.Contains(text, output);
-        return output;
-    }
-
     static string Show(GameRun game) { return game.Do("show"); }
 
     /// <summary>Waits in half seconds until the board shows the cell; returns where.</summary>
@@ -36,7 +27,7 @@ public class RoundTests
         Assert.Equal('.', GameRun.Board(moved)[(1, 4)]);
         (int x, int y) bomb = WaitForCell(game, 'B');
         Assert.Equal('N', GameRun.Board(game.Do("tile " + bomb.x + " " + bomb.y, "wait 0.3", "show"))[(2, 4)]);
-        string end = WaitFor(game, "[megacool] recording stopped", "show");
+        string end = game.WaitFor("[megacool] recording stopped", "show");
         Assert.Contains("bubble Ninja: Ouch", end);
         Assert.Contains("[audio] Sound plays LongBombExplose", end);
         Assert.Contains("[audio] Sound plays ShortBombEplose", end);
@@ -73,7 +64,7 @@ public class RoundTests
             string hit = game.Do("tile " + (fresh.x + 1) + " " + fresh.y, "wait 2", "show");
             Assert.Contains("bubble Ninja: Oops", hit);
             Assert.DoesNotContain("recording stopped", hit);
-            Assert.Contains("bubble Ninja: Ouch", WaitFor(game, "recording stopped", "show"));
+            Assert.Contains("bubble Ninja: Ouch", game.WaitFor("recording stopped", "show"));
             game.Quit();
             return;
         }
