@@ -48,17 +48,14 @@ namespace Spine
 
 namespace Spine.Unity
 {
-    public class SkeletonGraphic : MonoBehaviour
+    /// <summary>What the UI skeleton and the scene skeleton share: a skin and an animation state advanced each frame.</summary>
+    public class SkeletonComponent : MonoBehaviour
     {
         public Skeleton Skeleton { get; } = new Skeleton();
         public AnimationState AnimationState { get; } = new AnimationState();
         void Update() { AnimationState.Update(Time.deltaTime); }
     }
 
-    public class SkeletonAnimation : MonoBehaviour
-    {
-        public Skeleton Skeleton { get; } = new Skeleton();
-        public AnimationState AnimationState { get; } = new AnimationState();
-        void Update() { AnimationState.Update(Time.deltaTime); }
-    }
+    public class SkeletonGraphic : SkeletonComponent { }
+    public class SkeletonAnimation : SkeletonComponent { }
 }
