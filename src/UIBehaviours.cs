@@ -282,6 +282,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
         {
             PlayerData.currentBestScore = PlayerData.currentScore;
         }
+        UpdateBestScoreEndGame();
 
         PlayerData.SaveData();
     }
@@ -322,6 +323,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
                         Singleton<DialogMessage>.Instance.ShowMessage("Please support us by leaving a good rating and review. Thanks :)", "YES", "LATER", () =>
                         {
                             Application.OpenURL("market://details?id=obvofen.game.ninja.bombs");
+                            PlayerData.alreadyReviewed = 1;
                         }, 
                         null);
                 }

@@ -114,7 +114,7 @@ public class UIMenu : Singleton<UIMenu> {
 							greeting = "Hola,\n" + PlayerData.japaneseName + "!";
 							break;
 						case SystemLanguage.Japanese:
-							greeting = "Konnichiw\u001Ca,\n" + PlayerData.japaneseName + "!";
+							greeting = "Konnichiwa,\n" + PlayerData.japaneseName + "!";
 							break;
 						case SystemLanguage.ChineseSimplified:
 							greeting = "Ni Hao,\n" + PlayerData.japaneseName + "!";

@@ -24,7 +24,7 @@ public class EndScreenTests
         Assert.Contains("button Retry", buttons);
         Assert.DoesNotContain("button ReviveWithGem", buttons.Substring(buttons.LastIndexOf("scene")));
         Assert.Contains("text ScoreEndGame: 7", buttons);
-        Assert.Contains("text BestScoreEndGame: BEST: 0", buttons);
+        Assert.Contains("text BestScoreEndGame: BEST: 7", buttons);
         game.Quit();
         Assert.Equal("7", game.Pref("bestscore"));
     }
@@ -42,6 +42,17 @@ public class EndScreenTests
         Assert.Contains("[social] shows LEADERBOARD_ID_TOP_SCORER=7", game.Do("tap LEADERBOARD", "wait 0.5"));
         Assert.Contains("[share] ", game.Do("tap SHARE"));
         game.Quit();
+    }
+
+    [Fact]
+    public void TheRatingPromptOpensTheStoreAndIsNotAskedAgain()
+    {
+        using GameRun game = new GameRun(Player, NoRevive + "achievementPotentialNinja=5\n");
+        Assert.Contains("text Message: Please support us by leaving a good rating and review. Thanks :)", PlayUntilHit(game));
+        Assert.Contains("[url] market://", game.Do("tap YES", "wait 0.5"));
+        Assert.DoesNotContain("Please support us", game.Do("tap RETRY", "wait 1") + PlayUntilHit(game));
+        game.Quit();
+        Assert.Equal("1", game.Pref("alreadyreviewed"));
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the sign-in service (UnityEngine.Social and GooglePlayGames): the local user is
-// signed in once Authenticate is called; reported scores, progress and increments are kept and
-// printed, and the show-UI calls print what was kept.
+// signed in once Authenticate is called; reported scores (a leaderboard keeps the best), progress and
+// increments are kept and printed, and the show-UI calls print what was kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,10 +23,10 @@ namespace GooglePlayGames.BasicApi
     {
         public static readonly Dictionary<string, double> values = new Dictionary<string, double>();
 
-        public static void Keep(string id, double value, Action<bool> callback)
+        public static void Keep(string id, double value, Action<bool> callback, bool keepBest = false)
         {
             if (!UnityEngine.Social.localUser.authenticated) { callback(false); return; }
-            values[id] = value;
+            values[id] = keepBest && values.TryGetValue(id, out double best) ? Math.Max(best, value) : value;
             UnityEngine.Engine.Log("social", "reported " + id + " " + value);
             callback(true);
         }
@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public static ILocalUser localUser { get; } = new LocalUser();
 
-        public static void ReportScore(long score, string board, Action<bool> callback) { Reported.Keep(board, score, callback); }
+        public static void ReportScore(long score, string board, Action<bool> callback) { Reported.Keep(board, score, callback, true); }
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Reported.Keep(achievementID, progress, callback); }
         public static void ShowAchievementsUI() { Reported.Show("ACHIEVEMENT"); }
     }
