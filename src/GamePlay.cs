@@ -194,7 +194,6 @@ public class GamePlay : Singleton<GamePlay>
     {
         UIBehaviours ui = Singleton<UIBehaviours>.Instance;
         ui.UpdateScoreEndGame();
-        ui.UpdateBestScoreEndGame();
         ui.UpdateDiamondsEndGame();
         ui.EnableEndGameUI();
 
