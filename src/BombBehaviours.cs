@@ -27,7 +27,7 @@ public class BombBehaviours : MonoBehaviour
             return;
         }
 
-        IsReadyToUse = true;
+        IsReadyToUse = false;
 
         if(!ReferenceEquals(animationController, null))
         {

@@ -10,8 +10,8 @@ public class BoundSize : MonoBehaviour
         if(sizeBounds.x == 0 && sizeBounds.y == 0)
         {
             var renderers = GetComponentsInChildren<Renderer>();
-            // The box starts at the origin, so the result always includes the world origin.
-            var bound = new Bounds(Contains.Vector3Zero, Contains.Vector3Zero);
+            // The box starts at the first renderer, so only the renderers' own extent is measured.
+            var bound = renderers.Length > 0 ? renderers[0].bounds : new Bounds(Contains.Vector3Zero, Contains.Vector3Zero);
             for (int i = 0; i < renderers.Length; i++)
             {
                 bound.Encapsulate(renderers[i].bounds);

@@ -75,8 +75,8 @@ public class UINinjaName : Singleton<UINinjaName>
 
     public void OnNinjaNameEditEnded(InputField input)
     {
-        // Reads the text the input field shows rather than its value.
-        string name = input.textComponent.text;
+        // Reads the field's whole value; its text component shows only the part that fits.
+        string name = input.text;
 
         if (!ValidateName(name))
         {

@@ -46,7 +46,7 @@ public static class Host
             case "type":
                 InputField field = Visible<InputField>().FirstOrDefault();
                 if (field == null) Console.WriteLine("! no input field");
-                else Act(() => { field.text = field.textComponent.text = arg; field.onEndEdit.Invoke(arg); });
+                else Act(() => { field.text = arg; field.onEndEdit.Invoke(arg); });
                 break;
             case "back":
                 Act(Input.PressEscape);

@@ -23,6 +23,15 @@ public class NameTests
     }
 
     [Fact]
+    public void ANameWiderThanTheFieldIsReadWhole()
+    {
+        using GameRun game = new GameRun();
+        Assert.Contains("text ResultText: My name (Christopherson) in Japanese is...", game.Do("type Christopherson", "wait 3", "show"));
+        game.Quit();
+        Assert.Equal("MIRISHIKIARICHIMONORIKUSHIARIMOTO", game.Pref("japanesename"));
+    }
+
+    [Fact]
     public void ANameOfOtherThanLettersIsRefusedByADialog()
     {
         using GameRun game = new GameRun();

@@ -83,8 +83,15 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        /// <summary>How many characters fit the field; a longer text shows only its end, scrolled to the caret.</summary>
+        const int VisibleCharacters = 10;
         public Text textComponent;
-        public string text = string.Empty;
+        string value = string.Empty;
+        public string text
+        {
+            get { return value; }
+            set { this.value = value; textComponent.text = value.Length > VisibleCharacters ? value.Substring(value.Length - VisibleCharacters) : value; }
+        }
         public UnityEvent<string> onEndEdit = new UnityEvent<string>();
     }
 
