@@ -56,12 +56,12 @@ public class BombBehaviours : MonoBehaviour
     {
         IsLongBomb = false;
         durationExplose = 1f;
-        animationController.setSkin(Enums._BombSkin[1]);
+        animationController.setSkin(Enums._BombSkin[(int)Enums.BombSkin.BombShort]);
         Appear(OnCompleted: () =>
         {
             Singleton<SoundSystems>.Instance.PlaySound(Enums.SoundIndex.BombAppear);
             // Tagged so it can be stopped together with other coroutines under the same tag.
-            MEC.Timing.RunCoroutine(_Explose(), Enums._Scene[3]);
+            MEC.Timing.RunCoroutine(_Explose(), Enums._Scene[(int)Enums.Scene.GamePlay]);
         });
     }
     
@@ -69,10 +69,10 @@ public class BombBehaviours : MonoBehaviour
     {
         IsLongBomb = true;
         durationExplose = 2f;
-        animationController.setSkin(Enums._BombSkin[0]);
+        animationController.setSkin(Enums._BombSkin[(int)Enums.BombSkin.BombLong]);
         Appear(OnCompleted: () =>
         {
-            MEC.Timing.RunCoroutine(_Explose(), Enums._Scene[3]);
+            MEC.Timing.RunCoroutine(_Explose(), Enums._Scene[(int)Enums.Scene.GamePlay]);
         });
     }
 
@@ -89,7 +89,7 @@ public class BombBehaviours : MonoBehaviour
 
     private void Appear(System.Action OnCompleted = null)
     {
-        animationController.setAnim(Enums._BombAnimation[0]);
+        animationController.setAnim(Enums._BombAnimation[(int)Enums.BombAnimation.Appear]);
         // OnCompleted runs before Idle, so the countdown is already running while the idle loop
         // plays.
         animationController.onCompleteAnim = () =>
@@ -110,7 +110,7 @@ public class BombBehaviours : MonoBehaviour
             return;
         }
 
-        animationController.setAnim(Enums._BombAnimation[1]);
+        animationController.setAnim(Enums._BombAnimation[(int)Enums.BombAnimation.Explosion]);
 
         int startIndex = 0;
         int length = 0;
@@ -291,7 +291,7 @@ public class BombBehaviours : MonoBehaviour
         // is the one that triggers it.
         scaleYUp.DOScaleY(1f, 0.15f).SetDelay(0.06f).SetEase(Ease.OutBack).OnComplete(()=> 
         {
-            MEC.Timing.RunCoroutine(ReturnParamLine(), Enums._Scene[3]);
+            MEC.Timing.RunCoroutine(ReturnParamLine(), Enums._Scene[(int)Enums.Scene.GamePlay]);
 
             // startIndex and length are captured by this closure and still hold the column range.
             // The row range must therefore be rebuilt here.
@@ -378,7 +378,7 @@ public class BombBehaviours : MonoBehaviour
 
     private void Idle()
     {
-        animationController.setAnim(Enums._BombAnimation[2], true);
+        animationController.setAnim(Enums._BombAnimation[(int)Enums.BombAnimation.Idle], true);
     }
 
     private void ReturnToPools()

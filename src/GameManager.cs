@@ -33,7 +33,7 @@ public class GameManager : Singleton<GameManager>
     {
         Social.localUser.Authenticate((bool success) => { });
         RequestGameParameters();
-        SceneManager.LoadSceneAsync(Enums._Scene[2]);
+        SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameMenu]);
     }
 
     public void SetGameState(Enums.GameState state)
@@ -73,7 +73,7 @@ public class GameManager : Singleton<GameManager>
         if (rewardType == Enums.RewardType.REVIVE)
         {
             justRevivedWithAd = true;
-            SceneManager.LoadSceneAsync(Enums._Scene[3]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GamePlay]);
         }
         else if (rewardType == Enums.RewardType.DAILYBONUS)
         {

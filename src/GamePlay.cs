@@ -69,7 +69,7 @@ public class GamePlay : Singleton<GamePlay>
         ninja.Init(GetPositionFromIndex(ninja.x, ninja.y), () =>
         {
             Singleton<GameManager>.Instance.SetGameState(Enums.GameState.Playing);
-            Timing.RunCoroutine(_SpawnObjects(), Enums._Scene[3]);
+            Timing.RunCoroutine(_SpawnObjects(), Enums._Scene[(int)Enums.Scene.GamePlay]);
         });
 
         Megacool.Instance.StartRecording();
@@ -223,7 +223,7 @@ public class GamePlay : Singleton<GamePlay>
 
     protected override void OnDestroy()
     {
-        Timing.KillCoroutines(Enums._Scene[3]);
+        Timing.KillCoroutines(Enums._Scene[(int)Enums.Scene.GamePlay]);
         base.OnDestroy();
     }
 }

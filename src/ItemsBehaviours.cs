@@ -13,10 +13,10 @@ public class ItemsBehaviours : MonoBehaviour
     public void Init()
     {
         animationController.Init();
-        animationController.setAnim(Enums._ItemAnimation[0]);
+        animationController.setAnim(Enums._ItemAnimation[(int)Enums.ItemAnimation.Appear]);
         animationController.onCompleteAnim = () =>
         {
-            animationController.setAnim(Enums._ItemAnimation[2], true);
+            animationController.setAnim(Enums._ItemAnimation[(int)Enums.ItemAnimation.Idle], true);
         };
     }
 

@@ -161,7 +161,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
         }
         // Passing null only removes the old shield; the expiry timer is not restarted in that
         // case.
-        handleShield = Timing.RunCoroutine(_RemoveShield(5f), Enums._Scene[3]);
+        handleShield = Timing.RunCoroutine(_RemoveShield(5f), Enums._Scene[(int)Enums.Scene.GamePlay]);
     }
     /// <summary>
     /// Lethal only while appearing, idle or disappearing; a shield absorbs exactly one hit and is
@@ -233,7 +233,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
 
     public void AppearPlayer(Action OnCompleted = null)
     {
-        animationController.setAnim(Enums._PlayerAnimation[0], false);
+        animationController.setAnim(Enums._PlayerAnimation[(int)Enums.PlayerAnimation.Appear], false);
         playerState = Enums.PlayerState.Appear;
         // Replaces any earlier completion handler, so only the most recent animation's callback
         // runs.
@@ -252,7 +252,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
     }
     public void DisAppearPlayer(Action OnCompleted = null)
     {
-        animationController.setAnim(Enums._PlayerAnimation[1], false);
+        animationController.setAnim(Enums._PlayerAnimation[(int)Enums.PlayerAnimation.DisAppear], false);
         playerState = Enums.PlayerState.Disappear;
         animationController.onCompleteAnim = () => {
             if (!ReferenceEquals(OnCompleted, null))
@@ -268,7 +268,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
     public void DiePlayer(Action OnCompleted = null)
     {
         playerState = Enums.PlayerState.Die;
-        animationController.setAnim(Enums._PlayerAnimation[3], false);
+        animationController.setAnim(Enums._PlayerAnimation[(int)Enums.PlayerAnimation.Die], false);
         // Called when the death animation ends; it overwrites any pending appear or disappear
         // callback.
         animationController.onCompleteAnim = OnCompleted;
@@ -287,7 +287,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
     public void IdlePlayer(Action OnCompleted = null)
     {
         playerState = Enums.PlayerState.Idle;
-        animationController.setAnim(Enums._PlayerAnimation[2], true);
+        animationController.setAnim(Enums._PlayerAnimation[(int)Enums.PlayerAnimation.Idle], true);
         if (!ReferenceEquals(shieldController, null))
         {
             shieldController.Idle();

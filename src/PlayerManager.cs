@@ -86,7 +86,7 @@ public class PlayerManager : Singleton<PlayerManager>
     public int GetNextUnlockableCharacter()
     {
         int next = 0;
-        for (int i = 2; i < Enums._PlayerSkin.Length; i++)
+        for (int i = (int)Enums.PlayerSkin.Robot; i < Enums._PlayerSkin.Length; i++)
         {
             Enums.PlayerSkin playerSkin = (Enums.PlayerSkin)i;
             if (!IsUnlockPlayer(playerSkin))

@@ -16,17 +16,17 @@ public class ShieldBehaviour : MonoBehaviour
 
     public void Appear()
     {
-        animationController.setAnim(Enums._ShieldAnimation[0]);
+        animationController.setAnim(Enums._ShieldAnimation[(int)Enums.ShieldAnimation.Appear]);
     }
 
     public void Idle()
     {
-        animationController.setAnim(Enums._ShieldAnimation[2], true);
+        animationController.setAnim(Enums._ShieldAnimation[(int)Enums.ShieldAnimation.Idle], true);
     }
 
     public void Disapper(Action OnCompleted = null)
     {
-        animationController.setAnim(Enums._ShieldAnimation[1]);
+        animationController.setAnim(Enums._ShieldAnimation[(int)Enums.ShieldAnimation.Disapper]);
         animationController.onCompleteAnim = OnCompleted;
     }
 

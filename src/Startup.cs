@@ -18,15 +18,15 @@ public class Startup : Singleton<Startup>
         if (PlayerData.numberOfSessions == 0 && !completedNinjaScreen)
         {
             startWithNinjaNameScreen = true;
-            SceneManager.LoadSceneAsync(Enums._Scene[4]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.NinjaName]);
         }
         else if (PlayerPrefs.GetInt("GDPR") == 0)
         {
-            SceneManager.LoadSceneAsync(Enums._Scene[5]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GDPR]);
         }
         else
         {
-            SceneManager.LoadSceneAsync(Enums._Scene[1]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameInit]);
         }
     }
 }

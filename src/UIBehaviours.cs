@@ -187,7 +187,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
 
     public void UpdateTimeCount(float duration = 3)
     {
-        Timing.RunCoroutine(_UpdateTimeCount(duration), Enums._Scene[3]);
+        Timing.RunCoroutine(_UpdateTimeCount(duration), Enums._Scene[(int)Enums.Scene.GamePlay]);
     }
     IEnumerator<float> _UpdateTimeCount(float duration)
     {
@@ -205,7 +205,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
 
     public void UpdateReviveWait(float durationWaiting = 3)
     {
-        Timing.RunCoroutine(_UpdateReviveWait(durationWaiting), Enums._Scene[3]);
+        Timing.RunCoroutine(_UpdateReviveWait(durationWaiting), Enums._Scene[(int)Enums.Scene.GamePlay]);
     }
 
     IEnumerator<float> _UpdateReviveWait(float duration)
@@ -559,7 +559,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
         {
             Singleton<GameManager>.Instance.forcedUnlock = true;
             Singleton<GameManager>.Instance.RequestGameParameters();
-            SceneManager.LoadSceneAsync(Enums._Scene[2]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameMenu]);
         }
         else
         {
@@ -567,7 +567,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
             Singleton<GameManager>.Instance.justRevivedWithAd = false;
 
             Singleton<GameManager>.Instance.RequestGameParameters();
-            SceneManager.LoadSceneAsync(Enums._Scene[3]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GamePlay]);
             Singleton<SoundSystems>.Instance.PlayerMusic(Enums.MusicIndex.Backgrounds, true, true);
         }
     }
@@ -576,7 +576,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
     {
         Time.timeScale = 1;
         Singleton<GameManager>.Instance.RequestGameParameters();
-        SceneManager.LoadSceneAsync(Enums._Scene[2]);
+        SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameMenu]);
     }
 
     #endregion
@@ -621,7 +621,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
     void ContinueGameWithGem() 
     {
         Singleton<GameManager>.Instance.justRevivedWithGem = true;
-        SceneManager.LoadSceneAsync(Enums._Scene[3]);
+        SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GamePlay]);
     }
 
     public void TapToReviveWithAd()

@@ -38,7 +38,7 @@ public class UICharacter : Singleton<UICharacter> {
     }
 
     void AppearAnimation (Action OnCompleted = null) {
-        animationController.AnimationState.SetAnimation (0, Enums._PlayerAnimation[0], false);
+        animationController.AnimationState.SetAnimation (0, Enums._PlayerAnimation[(int) Enums.PlayerAnimation.Appear], false);
         // The callback clears itself before doing anything else. Idle loops, so Complete keeps
         // firing, and the handler must then find nothing to run. Clearing first also lets
         // OnCompleted install a new callback without it being wiped afterwards.
@@ -62,11 +62,11 @@ public class UICharacter : Singleton<UICharacter> {
     }
 
     void IdleAnimation () {
-        animationController.AnimationState.SetAnimation (0, Enums._PlayerAnimation[2], true);
+        animationController.AnimationState.SetAnimation (0, Enums._PlayerAnimation[(int) Enums.PlayerAnimation.Idle], true);
     }
 
     void DisAppearAnimation (Action OnCompleted = null) {
-        animationController.AnimationState.SetAnimation (0, Enums._PlayerAnimation[1], false);
+        animationController.AnimationState.SetAnimation (0, Enums._PlayerAnimation[(int) Enums.PlayerAnimation.DisAppear], false);
         // Cleared before OnCompleted runs, because DoPressNext and DoPressPrevious start
         // AppearAnimation from inside it, and that sets a fresh callback that has to survive.
         OnCompleteAnimation = () => {
@@ -99,19 +99,19 @@ public class UICharacter : Singleton<UICharacter> {
             // One random index is drawn and used for whichever character's speech list applies.
             int rand = UnityEngine.Random.Range (0, Enums._SpeechesNinjaKid.Length);
             switch (indexCharacter) {
-                case 1:
+                case (int) Enums.PlayerSkin.Ninja:
                     messsage = Enums._SpeechesNinjaKid[rand];
                     break;
-                case 2:
+                case (int) Enums.PlayerSkin.Robot:
                     messsage = Enums._SpeechesIronBoy[rand];
                     break;
-                case 3:
+                case (int) Enums.PlayerSkin.Cowboy:
                     messsage = Enums._SpeechesCowman[rand];
                     break;
-                case 4:
+                case (int) Enums.PlayerSkin.Pig:
                     messsage = Enums._SpeechesPiggySensei[rand];
                     break;
-                case 5:
+                case (int) Enums.PlayerSkin.Panda:
                     messsage = Enums._SpeechesPandaSama[rand];
                     break;
                 default:

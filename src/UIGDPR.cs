@@ -26,11 +26,11 @@ public class UIGDPR : MonoBehaviour
         if (Singleton<GameManager>.Instance)
         {
             Singleton<GameManager>.Instance.isConsentGiven = accepted;
-            SceneManager.LoadSceneAsync(Enums._Scene[2]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameMenu]);
         }
         else
         {
-            SceneManager.LoadSceneAsync(Enums._Scene[1]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameInit]);
         }
     }
 }

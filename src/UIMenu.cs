@@ -179,12 +179,12 @@ public class UIMenu : Singleton<UIMenu> {
 			Singleton<GameManager>.Instance.justRevivedWithAd = false;
 			Singleton<GameManager>.Instance.firstLoad = false;
 
-			// Values of 1 or less load scene 6 directly, without a transition. Higher values load
-			// scene 3 through the transition manager.
+			// Values of 1 or less load the tutorial scene directly, without a transition. Higher
+			// values load the game scene through the transition manager.
 			if (PlayerData.showTutorial <= 1) {
-				SceneManager.LoadSceneAsync (Enums._Scene [6]);
+				SceneManager.LoadSceneAsync (Enums._Scene [(int)Enums.Scene.Tutorial]);
 			} else {
-				TransitionManager.Instance.TransitionOutAndLoadScene (Enums._Scene [3]);
+				TransitionManager.Instance.TransitionOutAndLoadScene (Enums._Scene [(int)Enums.Scene.GamePlay]);
 			}
 
 		}
@@ -243,9 +243,9 @@ public class UIMenu : Singleton<UIMenu> {
 					}
 
 					if (PlayerData.showTutorial <= 1) {
-						SceneManager.LoadSceneAsync (Enums._Scene [6]);
+						SceneManager.LoadSceneAsync (Enums._Scene [(int)Enums.Scene.Tutorial]);
 					} else {
-						TransitionManager.Instance.TransitionOutAndLoadScene (Enums._Scene [3]);
+						TransitionManager.Instance.TransitionOutAndLoadScene (Enums._Scene [(int)Enums.Scene.GamePlay]);
 					}
 
 		}, null);
@@ -289,7 +289,7 @@ public class UIMenu : Singleton<UIMenu> {
 	public void GoToNinjaNameScene() {
 
 		SpeechBubbleManager.Instance.Clear ();
-		SceneManager.LoadSceneAsync (Enums._Scene [4]);
+		SceneManager.LoadSceneAsync (Enums._Scene [(int)Enums.Scene.NinjaName]);
 
 		// Analytics
 		if (Singleton<GameManager>.Instance.isConsentGiven) {

@@ -246,39 +246,39 @@ public class UINinjaName : Singleton<UINinjaName>
     {
         Megacool.Instance.LastFrameDelay = 1000;
 
-        // A zero or missing GDPR key sends the player to scene 5 instead of the game.
+        // A zero or missing GDPR key sends the player to the GDPR scene instead of the game.
         if (PlayerPrefs.GetInt("GDPR") == 0)
         {
             //Save on startup
             Singleton<Startup>.Instance.startWithNinjaNameScreen = false;
 
-            SceneManager.LoadSceneAsync(Enums._Scene[5]);
+            SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GDPR]);
         }
         else
         {
             gameObject.SetActive(false);
 
             // When the app opened on this screen, the flag is cleared once so later returns go
-            // straight to scene 2.
+            // straight to the menu scene.
             if (Singleton<Startup>.Instance.startWithNinjaNameScreen)
             {
                 Singleton<Startup>.Instance.startWithNinjaNameScreen = false;
-                // With a GameManager already alive scene 2 loads directly; otherwise scene 1 loads
-                // behind a loading screen.
+                // With a GameManager already alive the menu scene loads directly; otherwise the
+                // init scene loads behind a loading screen.
                 if (Singleton<GameManager>.Instance)
                 {
-                    SceneManager.LoadSceneAsync(Enums._Scene[2]);
+                    SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameMenu]);
                 }
                 else
                 {
                     LoadingScreen.gameObject.SetActive(true);
 
-                    SceneManager.LoadSceneAsync(Enums._Scene[1]);
+                    SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameInit]);
                 }
             }
             else
             {
-                SceneManager.LoadSceneAsync(Enums._Scene[2]);
+                SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GameMenu]);
             }
         }
     }

@@ -52,6 +52,6 @@ public class UITutorial : MonoBehaviour
         PlayerPrefs.SetInt("showtutorial", PlayerData.showTutorial);
         PlayerPrefs.Save();
 
-        SceneManager.LoadSceneAsync(Enums._Scene[3]);
+        SceneManager.LoadSceneAsync(Enums._Scene[(int)Enums.Scene.GamePlay]);
     }
 }
