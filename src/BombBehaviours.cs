@@ -18,7 +18,7 @@ public class BombBehaviours : MonoBehaviour
     private bool IsReadyToUse = true;
     [SerializeField]
     private Transform scaleXLeft, scaleXRight, scaleYUp, scaleYDown;
-    System.Collections.Generic.List<ReturnPoolsManager> paramLine = new System.Collections.Generic.List<ReturnPoolsManager>();
+    System.Collections.Generic.List<ReturnPoolsManager> explosionLines = new System.Collections.Generic.List<ReturnPoolsManager>();
 
     public void InitBombs()
     {
@@ -133,61 +133,61 @@ public class BombBehaviours : MonoBehaviour
             // far end 180°, so the two ends mirror each other.
             if(i == startIndex || i == length - 1)
             {
-                GameObject param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
-                while (ReferenceEquals(param, null))
+                GameObject line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
+                while (ReferenceEquals(line, null))
                 {
-                    param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
+                    line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
                 }
-                if(!ReferenceEquals(param, null))
+                if(!ReferenceEquals(line, null))
                 {
-                    param.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(i, y);
-                    param.transform.eulerAngles = Vector3.forward * (float)(i == startIndex ? 0 : 180);
+                    line.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(i, y);
+                    line.transform.eulerAngles = Vector3.forward * (float)(i == startIndex ? 0 : 180);
 
                     // Pieces are parented by side, so each side grows outward from the bomb when
                     // its pivot scales. The piece on the bomb's own cell sits under the bomb and
                     // is never scaled.
                     if(i < x)
                     {
-                        param.transform.SetParent(scaleXLeft);
+                        line.transform.SetParent(scaleXLeft);
                     }
                     else if(i > x)
                     {
-                        param.transform.SetParent(scaleXRight);
+                        line.transform.SetParent(scaleXRight);
                     }
                     else
                     {
-                        param.transform.SetParent(transform);
+                        line.transform.SetParent(transform);
                     }
                     
-                    paramLine.Add(param.GetComponent<ReturnPoolsManager>());
+                    explosionLines.Add(line.GetComponent<ReturnPoolsManager>());
                 }
             }
             else
             {
-                GameObject param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
-                while (ReferenceEquals(param, null))
+                GameObject line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
+                while (ReferenceEquals(line, null))
                 {
-                    param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
+                    line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
                 }
-                if(!ReferenceEquals(param, null))
+                if(!ReferenceEquals(line, null))
                 {
-                    param.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(i, y);
-                    param.transform.eulerAngles = Vector3.zero;
+                    line.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(i, y);
+                    line.transform.eulerAngles = Vector3.zero;
 
                     if(i < x)
                     {
-                        param.transform.SetParent(scaleXLeft);
+                        line.transform.SetParent(scaleXLeft);
                     }
                     else if(i > x)
                     {
-                        param.transform.SetParent(scaleXRight);
+                        line.transform.SetParent(scaleXRight);
                     }
                     else
                     {
-                        param.transform.SetParent(transform);
+                        line.transform.SetParent(transform);
                     }
                     
-                    paramLine.Add(param.GetComponent<ReturnPoolsManager>());
+                    explosionLines.Add(line.GetComponent<ReturnPoolsManager>());
                 }
             }
         }
@@ -207,59 +207,59 @@ public class BombBehaviours : MonoBehaviour
         {
             if(i == startIndex || i == length - 1)
             {
-                GameObject param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
-                while (ReferenceEquals(param, null))
+                GameObject line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
+                while (ReferenceEquals(line, null))
                 {
-                    param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
+                    line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_I);
                 }
-                if(!ReferenceEquals(param, null))
+                if(!ReferenceEquals(line, null))
                 {
-                    param.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(x, i);
+                    line.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(x, i);
                     // Column ends use 90° and 270°, which are the row angles turned a quarter.
-                    param.transform.eulerAngles = Vector3.forward * (float)(i == startIndex ? 90 : 270);
+                    line.transform.eulerAngles = Vector3.forward * (float)(i == startIndex ? 90 : 270);
 
                     if(i < y)
                     {
-                        param.transform.SetParent(scaleYDown);
+                        line.transform.SetParent(scaleYDown);
                     }
                     else if(i > y)
                     {
-                        param.transform.SetParent(scaleYUp);
+                        line.transform.SetParent(scaleYUp);
                     }
                     else
                     {
-                        param.transform.SetParent(transform);
+                        line.transform.SetParent(transform);
                     }
                     
-                    paramLine.Add(param.GetComponent<ReturnPoolsManager>());
+                    explosionLines.Add(line.GetComponent<ReturnPoolsManager>());
                 }
             }
             else
             {
-                GameObject param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
-                while (ReferenceEquals(param, null))
+                GameObject line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
+                while (ReferenceEquals(line, null))
                 {
-                    param = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
+                    line = Singleton<Pools.PoolsManager>.Instance.GetPools(Enums.PoolID.ExploseLine_II);
                 }
-                if(!ReferenceEquals(param, null))
+                if(!ReferenceEquals(line, null))
                 {
-                    param.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(x, i);
-                    param.transform.eulerAngles = new Vector3(0, 0, 90f);
+                    line.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(x, i);
+                    line.transform.eulerAngles = new Vector3(0, 0, 90f);
 
                     if(i < y)
                     {
-                        param.transform.SetParent(scaleYDown);
+                        line.transform.SetParent(scaleYDown);
                     }
                     else if(i > y)
                     {
-                        param.transform.SetParent(scaleYUp);
+                        line.transform.SetParent(scaleYUp);
                     }
                     else
                     {
-                        param.transform.SetParent(transform);
+                        line.transform.SetParent(transform);
                     }
 
-                    paramLine.Add(param.GetComponent<ReturnPoolsManager>());
+                    explosionLines.Add(line.GetComponent<ReturnPoolsManager>());
                 }
             }
         }
@@ -280,9 +280,9 @@ public class BombBehaviours : MonoBehaviour
         // The pieces are activated only when the delayed growth actually starts, not at placement.
         scaleXLeft.DOScaleX(1f, 0.15f).SetDelay(0.06f).SetEase(Ease.OutBack).OnStart(()=> 
         {
-            for(int i = 0; i < paramLine.Count; i++)
+            for(int i = 0; i < explosionLines.Count; i++)
             {
-                paramLine[i].gameObject.SetActive(true);
+                explosionLines[i].gameObject.SetActive(true);
             }
         });
         scaleXRight.DOScaleX(1f, 0.15f).SetDelay(0.06f).SetEase(Ease.OutBack);
@@ -291,7 +291,7 @@ public class BombBehaviours : MonoBehaviour
         // is the one that triggers it.
         scaleYUp.DOScaleY(1f, 0.15f).SetDelay(0.06f).SetEase(Ease.OutBack).OnComplete(()=> 
         {
-            MEC.Timing.RunCoroutine(ReturnParamLine(), Enums._Scene[(int)Enums.Scene.GamePlay]);
+            MEC.Timing.RunCoroutine(ReturnExplosionLines(), Enums._Scene[(int)Enums.Scene.GamePlay]);
 
             // startIndex and length are captured by this closure and still hold the column range.
             // The row range must therefore be rebuilt here.
@@ -365,15 +365,15 @@ public class BombBehaviours : MonoBehaviour
     /// The lines are kept briefly after full growth, then all go back to their pool. The list is
     /// cleared so the next explosion starts empty.
     /// </summary>
-    private System.Collections.Generic.IEnumerator<float> ReturnParamLine()
+    private System.Collections.Generic.IEnumerator<float> ReturnExplosionLines()
     {
         yield return MEC.Timing.WaitForSeconds(0.05f);
-        for(int i = 0; i < paramLine.Count; i++)
+        for(int i = 0; i < explosionLines.Count; i++)
         {
-            paramLine[i].DoReturn();
+            explosionLines[i].DoReturn();
         }
        
-        paramLine.Clear();
+        explosionLines.Clear();
     }
 
     private void Idle()

@@ -68,7 +68,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
     /// Ignores taps while a move is in progress; IsReadyToUse stays false from here until the
     /// appear callback runs.
     /// </summary>
-    public void MovingTo(int offsetX , int offsetY , TileBehaviours tiles = null)
+    public void MovingTo(int targetX , int targetY , TileBehaviours tile = null)
     {
         if (!IsReadyToUse)
         {
@@ -77,7 +77,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
         IsReadyToUse = false;
         // Read the target cell before it is overwritten below, so the item type and transform
         // refer to what was there.
-        Enums.ItemIndex itemFound = GamePlay.Instance.GetTypeIndexItem(offsetX, offsetY);
+        Enums.ItemIndex itemFound = GamePlay.Instance.GetTypeIndexItem(targetX, targetY);
 
        
         // Bomb cells and the hero's own cell are rejected and must re-arm IsReadyToUse, or the
@@ -86,23 +86,23 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
             IsReadyToUse = true;
             return;
         }
-        if (offsetX == x && offsetY == y)
+        if (targetX == x && targetY == y)
         {
             IsReadyToUse = true;
             return;
         }
-        Transform transformItem = GamePlay.Instance.GetTransformAtIndex(offsetX, offsetY);
+        Transform transformItem = GamePlay.Instance.GetTransformAtIndex(targetX, targetY);
         // Marks the target as PlayerMoving during the disappear animation so the cell is claimed
         // before the hero arrives.
-        GamePlay.Instance.SetItemAtIndex(offsetX, offsetY, transform, Enums.ItemIndex.PlayerMoving);
+        GamePlay.Instance.SetItemAtIndex(targetX, targetY, transform, Enums.ItemIndex.PlayerMoving);
         DisAppearPlayer(() => {
             // The old cell is cleared only now, after disappear, so both cells are occupied while
             // the animation plays.
             GamePlay.Instance.SetItemAtIndex(x, y, null, Enums.ItemIndex.None);
-            GamePlay.Instance.SetItemAtIndex(offsetX, offsetY, transform, Enums.ItemIndex.Player);
-            x = offsetX;
-            y = offsetY;
-            transform.localPosition = GamePlay.Instance.GetPositionFromIndex(offsetX, offsetY);
+            GamePlay.Instance.SetItemAtIndex(targetX, targetY, transform, Enums.ItemIndex.Player);
+            x = targetX;
+            y = targetY;
+            transform.localPosition = GamePlay.Instance.GetPositionFromIndex(targetX, targetY);
 
             AppearPlayer(()=> {
                 // A hit during the appear animation ends the move here, leaving IsReadyToUse false
@@ -120,9 +120,9 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
                     }
 
                 }
-                if (!ReferenceEquals(tiles, null))
+                if (!ReferenceEquals(tile, null))
                 {
-                    tiles.OnHit();
+                    tile.OnHit();
                 }
                 IsReadyToUse = true;
             });

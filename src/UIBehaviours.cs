@@ -487,13 +487,13 @@ public class UIBehaviours : Singleton<UIBehaviours>
         });
     }
 
-    private void OnPress(Transform value, System.Action OnStart = null, System.Action OnCompleted = null)
+    private void OnPress(Transform button, System.Action OnStart = null, System.Action OnCompleted = null)
     {
         Singleton<SoundSystems>.Instance.PlaySound(Enums.SoundIndex.Press, false);
 
-        value.DOKill();
-        value.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-        value.DOScale(0.8f, 0.2f).OnStart(() => {
+        button.DOKill();
+        button.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+        button.DOScale(0.8f, 0.2f).OnStart(() => {
             OnStart?.Invoke(); }).OnComplete(() => {
                 OnCompleted?.Invoke();
         });

@@ -78,7 +78,7 @@ public class UICharacter : Singleton<UICharacter> {
     }
 
     public void UpdateSpeechBubble () {
-        string messsage = string.Empty;
+        string message = string.Empty;
         SpeechBubbleManager.Instance.Clear ();
         Enums.PlayerSkin player = (Enums.PlayerSkin) indexCharacter;
         if (!Singleton<PlayerManager>.Instance.IsUnlockPlayer (player)) {
@@ -89,10 +89,10 @@ public class UICharacter : Singleton<UICharacter> {
                 Singleton<UIMenu>.Instance.UITransformPlay.gameObject.GetComponent<Button> ().interactable = false;
                 // The index is shifted by one because character indices start at 1. With a price
                 // of 50 and 20 diamonds, the message starts "Collect 30 more gems".
-                messsage = "Collect " + (price - PlayerData.currentDiamonds) + " more gems" + Enums._SpeechesMoreGems[indexCharacter - 1];
+                message = "Collect " + (price - PlayerData.currentDiamonds) + " more gems" + Enums._SpeechesMoreGems[indexCharacter - 1];
             } else {
                 Singleton<UIMenu>.Instance.UITransformPlay.gameObject.GetComponent<Button> ().interactable = true;
-                messsage = "Unlock me now!";
+                message = "Unlock me now!";
             }
         } else {
             Singleton<UIMenu>.Instance.UITransformPlay.GetComponent<Button> ().interactable = true;
@@ -100,28 +100,28 @@ public class UICharacter : Singleton<UICharacter> {
             int rand = UnityEngine.Random.Range (0, Enums._SpeechesNinjaKid.Length);
             switch (indexCharacter) {
                 case (int) Enums.PlayerSkin.Ninja:
-                    messsage = Enums._SpeechesNinjaKid[rand];
+                    message = Enums._SpeechesNinjaKid[rand];
                     break;
                 case (int) Enums.PlayerSkin.Robot:
-                    messsage = Enums._SpeechesIronBoy[rand];
+                    message = Enums._SpeechesIronBoy[rand];
                     break;
                 case (int) Enums.PlayerSkin.Cowboy:
-                    messsage = Enums._SpeechesCowman[rand];
+                    message = Enums._SpeechesCowman[rand];
                     break;
                 case (int) Enums.PlayerSkin.Pig:
-                    messsage = Enums._SpeechesPiggySensei[rand];
+                    message = Enums._SpeechesPiggySensei[rand];
                     break;
                 case (int) Enums.PlayerSkin.Panda:
-                    messsage = Enums._SpeechesPandaSama[rand];
+                    message = Enums._SpeechesPandaSama[rand];
                     break;
                 default:
-                    messsage = "...";
+                    message = "...";
                     break;
             }
         }
 
-        if (!messsage.Equals (string.Empty)) {
-            SpeechBubbleManager.Instance.AddSpeechBubble (transform, messsage, SpeechBubbleManager.SpeechbubbleType.NORMAL, 4f, new Color (255, 255, 255), new Vector3 (-0.25f, 0.3f, 0f));
+        if (!message.Equals (string.Empty)) {
+            SpeechBubbleManager.Instance.AddSpeechBubble (transform, message, SpeechBubbleManager.SpeechbubbleType.NORMAL, 4f, new Color (255, 255, 255), new Vector3 (-0.25f, 0.3f, 0f));
         }
     }
 
@@ -227,14 +227,14 @@ public class UICharacter : Singleton<UICharacter> {
         });
     }
 
-    void OnPress (Transform value, Action OnStart = null, Action OnCompleted = null) {
+    void OnPress (Transform button, Action OnStart = null, Action OnCompleted = null) {
         Singleton<SoundSystems>.Instance.PlaySound (Enums.SoundIndex.Press);
         // Kills any running tween on this button first, so a new press restarts cleanly from 0.9
         // rather than competing with the previous scale-up.
-        value.DOKill ();
+        button.DOKill ();
         // Snaps the button down and grows it back to full size over 0.2 seconds as press feedback.
-        value.localScale = new Vector3 (0.9f, 0.9f, 0.9f);
-        value.DOScale (1f, 0.2f)
+        button.localScale = new Vector3 (0.9f, 0.9f, 0.9f);
+        button.DOScale (1f, 0.2f)
             .OnStart (() => {
                 if (!ReferenceEquals (OnStart, null)) {
                     OnStart ();

@@ -340,18 +340,18 @@ public class UIMenu : Singleton<UIMenu> {
 
 	}
 
-	void OnPress (Transform value, System.Action OnStart = null, System.Action OnCompleted = null) {
+	void OnPress (Transform button, System.Action OnStart = null, System.Action OnCompleted = null) {
 
 
 		Singleton<SoundSystems>.Instance.PlaySound ( Enums.SoundIndex.Press , false);
 
 		// Passing false stops the running tween without jumping to its end, so an earlier tween's
 		// OnComplete never fires. Rapid taps restart the bounce from 0.7.
-		value.DOKill(false);
-		value.localScale = new Vector3(.7f, .7f, .7f);
+		button.DOKill(false);
+		button.localScale = new Vector3(.7f, .7f, .7f);
 		// The OnStart action runs when the 0.2 s scale to 0.8 begins, not after it ends. Menu
 		// actions therefore react immediately.
-		value.DOScale(.8f, .2f).OnStart(() => {
+		button.DOScale(.8f, .2f).OnStart(() => {
 
 			if (!ReferenceEquals(OnStart, null))
 				OnStart();

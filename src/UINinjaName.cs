@@ -21,9 +21,9 @@ public class UINinjaName : Singleton<UINinjaName>
     {
         // Ratio is screen height over width, so tall portrait phones score high; e.g. 2436 / 1125
         // ≈ 2.17 takes the first branch.
-        float screenHeight = Screen.width;
-        float screenWidth = Screen.height;
-        float aspectRatio = screenWidth / screenHeight;
+        float screenWidth = Screen.width;
+        float screenHeight = Screen.height;
+        float aspectRatio = screenHeight / screenWidth;
 
         if (aspectRatio >= 2.1)
         {

@@ -10,9 +10,9 @@ public class UITutorial : MonoBehaviour
     public void Awake()
     {
         // Ratio is screen height over width; e.g. 2048 / 1536 ≈ 1.33 falls to the last branch.
-        float screenHeight = Screen.width;
-        float screenWidth = Screen.height;
-        float aspectRatio = screenWidth / screenHeight;
+        float screenWidth = Screen.width;
+        float screenHeight = Screen.height;
+        float aspectRatio = screenHeight / screenWidth;
 
         if (aspectRatio >= 2.1)
         {
