@@ -141,7 +141,7 @@ public class BombBehaviours : MonoBehaviour
                 if(!ReferenceEquals(line, null))
                 {
                     line.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(i, y);
-                    line.transform.eulerAngles = Vector3.forward * (float)(i == startIndex ? 0 : 180);
+                    line.transform.eulerAngles = Vector3.forward * (i == startIndex ? 0 : 180);
 
                     // Pieces are parented by side, so each side grows outward from the bomb when
                     // its pivot scales. The piece on the bomb's own cell sits under the bomb and
@@ -216,7 +216,7 @@ public class BombBehaviours : MonoBehaviour
                 {
                     line.transform.position = Singleton<GamePlay>.Instance.GetPositionFromIndex(x, i);
                     // Column ends use 90° and 270°, which are the row angles turned a quarter.
-                    line.transform.eulerAngles = Vector3.forward * (float)(i == startIndex ? 90 : 270);
+                    line.transform.eulerAngles = Vector3.forward * (i == startIndex ? 90 : 270);
 
                     if(i < y)
                     {

@@ -38,7 +38,7 @@ public class NinjaBehaviours : Singleton<NinjaBehaviours>
     {
         base.Awake();
         transform = gameObject.transform;
-        gameObject.transform.GetComponent<Transform>().localScale = new Vector3(0.85f, 0.85f, 1f);
+        transform.localScale = new Vector3(0.85f, 0.85f, 1f);
     }
 
     /// <summary>

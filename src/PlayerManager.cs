@@ -64,8 +64,7 @@ public class PlayerManager : Singleton<PlayerManager>
     }
     public bool IsUnlockPlayer(Enums.PlayerSkin playerSkin)
     {
-        string nameplayerSkin = Enums._PlayerSkin[(int)playerSkin];
-        return PlayerData.IsUnlocked(nameplayerSkin);
+        return PlayerData.IsUnlocked(Enums._PlayerSkin[(int)playerSkin]);
     }
 
     public void UnlockCharacter(Enums.PlayerSkin playerSkin)

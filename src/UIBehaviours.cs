@@ -59,7 +59,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
         int w = UnityEngine.Screen.width;
         int h = UnityEngine.Screen.height;
 
-        float aspectRatio = (float)h / (float)w;
+        float aspectRatio = (float)h / w;
         if (aspectRatio >= 2.1)
         {
             referenceResolution = new Vector2(1125f, 2436f);
@@ -242,8 +242,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
                 {
                     Singleton<GameManager>.Instance.justSeenDailyBonus = true;
 
-                    string appended = System.Convert.ToString(nowDate);
-                    PlayerData.playDate = appended;
+                    PlayerData.playDate = System.Convert.ToString(nowDate);
 
                     Singleton<DialogMessage>.Instance.ShowMessage("<color=green>DAILY BONUS</color>\n\nWatch a video and get <color=red>2 free gems?</color>", "AWESOME", "NOPE",() =>
                     {
@@ -458,7 +457,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
     {
         OnPress(UIButtonRetry, () =>
         {
-            Singleton<UIBehaviours>.Instance.megacoolGifPreview.StopPreview();
+            megacoolGifPreview.StopPreview();
 
             if (!CheckShowAd(true)) { RetryGame(); }
         });
@@ -467,7 +466,7 @@ public class UIBehaviours : Singleton<UIBehaviours>
     {
         OnPress(UIButtonHome, () =>
         {
-            Singleton<UIBehaviours>.Instance.megacoolGifPreview.StopPreview();
+            megacoolGifPreview.StopPreview();
 
             if(!CheckShowAd(false)) { GoHome(); }
         });

@@ -23,7 +23,7 @@ public class UICharacter : Singleton<UICharacter> {
         // Waiting one frame lets other objects finish their own Start before CurrentPlayer is read
         // here.
         yield return null;
-        indexCharacter = (int) (Singleton<PlayerManager>.Instance.CurrentPlayer.playerSkin);
+        indexCharacter = (int) Singleton<PlayerManager>.Instance.CurrentPlayer.playerSkin;
         animationController.Skeleton.SetSkin (Enums._PlayerSkin[(int) Singleton<PlayerManager>.Instance.CurrentPlayer.playerSkin]);
         AppearAnimation (() => {
             IsReadyNextPress = true;
@@ -148,7 +148,7 @@ public class UICharacter : Singleton<UICharacter> {
                     message = "Hola,\n" + PlayerData.japaneseName + "!";
                     break;
                 case SystemLanguage.Japanese:
-                    message = "Konnichiw" + "a,\n" + PlayerData.japaneseName + "!";
+                    message = "Konnichiwa,\n" + PlayerData.japaneseName + "!";
                     break;
                 case SystemLanguage.ChineseSimplified:
                     message = "Ni Hao,\n" + PlayerData.japaneseName + "!";
@@ -165,7 +165,7 @@ public class UICharacter : Singleton<UICharacter> {
             }
         }
 
-        SpeechBubbleManager.Instance.AddDelayedSpeechBubble (0.5f, Singleton<UICharacter>.Instance.transform, message, SpeechBubbleManager.SpeechbubbleType.NORMAL, 5f, new Color (255, 255, 255), new Vector3 (-0.25f, 0.3f, 0f));
+        SpeechBubbleManager.Instance.AddDelayedSpeechBubble (0.5f, transform, message, SpeechBubbleManager.SpeechbubbleType.NORMAL, 5f, new Color (255, 255, 255), new Vector3 (-0.25f, 0.3f, 0f));
     }
 
     public void DoPressNext () {

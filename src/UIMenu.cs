@@ -39,7 +39,7 @@ public class UIMenu : Singleton<UIMenu> {
 		base.Awake();
 
 		// Pick the reference resolution that matches the display aspect ratio
-		float aspect = (float)Screen.height / (float)Screen.width;
+		float aspect = (float)Screen.height / Screen.width;
 		Vector2 referenceResolution;
 		if (aspect >= 2.1) {
 			referenceResolution = new Vector2 (1125f, 2436f);

@@ -200,7 +200,7 @@ public class UINinjaName : Singleton<UINinjaName>
 
             UIScreenIntro.gameObject.SetActive(false);
 
-            Transform ninjaTransform = Ninja.gameObject.GetComponent<Transform>();
+            Transform ninjaTransform = Ninja.transform;
             // Moves the ninja down to its place on the result screen.
             ninjaTransform.localPosition = new Vector3(ninjaTransform.localPosition.x, -430f, ninjaTransform.localPosition.z);
 
@@ -237,9 +237,8 @@ public class UINinjaName : Singleton<UINinjaName>
     {
         Megacool.Instance.SharingText = "My name in #Japanese is: ";
         
-        string uri = "myninjaname";
         // Relative URI, so only the path is handed to the share config.
-        Megacool.Instance.Share(new MegacoolShareConfig() { Url = new System.Uri(uri, System.UriKind.Relative) });
+        Megacool.Instance.Share(new MegacoolShareConfig() { Url = new System.Uri("myninjaname", System.UriKind.Relative) });
     }
 
     public void OnPressNinjaNameBack()
